@@ -39,7 +39,9 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
         private void scales_online_Loaded(object sender, RoutedEventArgs e)
         {
             LoadScales();
-            LoadComunication();
+            // Loaded runs again each time the menu shows this view; the communication is started once.
+            if (socketController == null)
+                LoadComunication();
         }
 
         /// <summary>
@@ -225,6 +227,12 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
 
         private async Task RefreshRow(string ip, string message)
         {
+            // Status events arrive on the controller's thread; the grid is touched on the UI thread only.
+            if (!Dispatcher.CheckAccess())
+            {
+                await Dispatcher.Invoke(() => RefreshRow(ip, message));
+                return;
+            }
             if (dgSacales.ItemsSource != null)
             {
                 foreach (TRScaleOnLine row in dgSacales.Items)

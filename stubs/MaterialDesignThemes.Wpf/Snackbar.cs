@@ -1,0 +1,7 @@
+// Stand-in for the package MaterialDesignThemes (not served here): a plain control, the menu only places it.
+using System.Windows.Controls;
+
+namespace MaterialDesignThemes.Wpf {
+    public class Snackbar : Control {
+    }
+}
