@@ -7,9 +7,9 @@ using Xunit;
 
 namespace tr_app_desktop_weight_capture.Tests {
     public class ReportTests : WorkingDirectory {
-        // As the view does: the weight formatted "n2", the file named after the IP without dots.
+        // As the view does: the weight formatted "n2", the file named after the IP with its dots as "_".
         private static void save(int key, float weight, string ip) {
-            Report.save(key, weight.ToString("n2"), "kg", ip, ip.Replace(".", "") + ".db");
+            Report.save(key, weight.ToString("n2"), "kg", ip, ip.Replace(".", "_") + ".db");
         }
 
         private static async Task<(string samples, float total)> info(string ip) {
@@ -42,7 +42,7 @@ namespace tr_app_desktop_weight_capture.Tests {
 
             await Report.createReport("Uno", "10.0.0.1");
             await Report.finalReport();
-            string[] scale = report("Uno_10001_*.csv");
+            string[] scale = report("Uno_10_0_0_1_*.csv");
             Assert.Equal(4, scale.Length);
             Assert.StartsWith("1,10.5,kg,", scale[1]);
             Assert.StartsWith("2,1500,kg,", scale[2]);

@@ -8,7 +8,7 @@ using tr_app_desktop_weight_capture.Models;
 
 namespace tr_app_desktop_weight_capture.Common {
     /// <summary>
-    /// The readings of each scale, kept in its own SQLite file "&lt;ip without dots&gt;.db" in the
+    /// The readings of each scale, kept in its own SQLite file "&lt;ip with its dots as _&gt;.db" in the
     /// working directory, and the CSV reports written from them into the folder "reports".
     /// </summary>
     public static class Report {
@@ -45,7 +45,7 @@ namespace tr_app_desktop_weight_capture.Common {
             }
             (long samples, float total) = totals(ip);
             csv.Append("samples," + samples + ",total," + total.ToString(CultureInfo.InvariantCulture) + "\n");
-            write(name + "_" + ip.Replace(".", ""), csv);
+            write(name + "_" + ip.Replace(".", "_"), csv);
             return Task.CompletedTask;
         }
 
@@ -77,7 +77,7 @@ namespace tr_app_desktop_weight_capture.Common {
         }
 
         private static string database(string ip) {
-            return ip.Replace(".", "") + ".db";
+            return ip.Replace(".", "_") + ".db";
         }
 
         private static SqliteConnection open(string database) {

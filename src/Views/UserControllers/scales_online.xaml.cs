@@ -176,8 +176,16 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
                 {
                     while (true)
                     {
-                        Socket client = await socketController.serverSocket.AcceptAsync();
-                        socketController.Sync(client);
+                        // A failed accept or sync is reported and the next connection is still accepted.
+                        try
+                        {
+                            Socket client = await socketController.serverSocket.AcceptAsync();
+                            socketController.Sync(client);
+                        }
+                        catch (Exception ex)
+                        {
+                            ShowMessage(ex.Message);
+                        }
                     }
                 });
             }
@@ -191,9 +199,11 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
         {
 
             // The combined total is rebuilt from zero on each call, summing the stored total of
-            // every configured scale.
+            // every configured scale in a local, so calls that overlap at their awaits don't add
+            // to each other's sum.
             total = 0;
             float weight = 0;
+            float sumTotal = 0;
 
             if (dgSacales.ItemsSource != null)
             {
@@ -203,7 +213,7 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
                     // The stored total is parsed back into a float so it can be summed and
                     // reformatted with two decimals and group separators.
                     weight = float.Parse(scale_.total);
-                    total += weight;
+                    sumTotal += weight;
                     // Rows are matched by IP; the IP is also the key of settingScalesDictionary,
                     // so each scale updates at most its own row.
                     foreach (TRScaleOnLine row in dgSacales.Items)
@@ -216,6 +226,7 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
                     }
                 }
 
+                total = sumTotal;
                 totalWeight.Text = total.ToString("n2");
                 unitWeight.Text = unit;
                 // TRScaleOnLine values are changed in place, so the grid is refreshed explicitly
@@ -287,7 +298,7 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
                     
 
                     await RefreshRow(e.Scale.ip, fWeight.ToString("n2") + " "+e.Scale.unit);
-                    await Save(e.Scale.key, fWeight.ToString("n2"), e.Scale.unit, e.Scale.ip, e.Scale.ip.Replace(".", "") + ".db", settingScale.saveZero);
+                    await Save(e.Scale.key, fWeight.ToString("n2"), e.Scale.unit, e.Scale.ip, e.Scale.ip.Replace(".", "_") + ".db", settingScale.saveZero);
                     // Recomputes every scale's total from storage after each reading, so the
                     // combined total always reflects what was saved rather than what was
                     // displayed.
