@@ -22,16 +22,16 @@ namespace tr_app_desktop_weight_capture.Views.Windows {
         /// window stays open.
         /// </summary>
         private void BtnAdd_Click(object sender, RoutedEventArgs e) {
-            bool @exists = false;
+            bool exists = false;
             try {
                 if (isFormValid()) {
                     //Buscar si ya existe ip
                     foreach (TRSocketSettings item in TRSocketSettings.GetSocketSettings()) {
                         // The comparison is exact and case-sensitive, so the same address with
                         // extra spaces counts as new.
-                        if (item.ip == vIP.Text) @exists = true;
+                        if (item.ip == vIP.Text) exists = true;
                     }
-                    if (@exists) MessageBox.Show("La báscula " + vIP.Text + " ya existe en el sistema.");
+                    if (exists) MessageBox.Show("La báscula " + vIP.Text + " ya existe en el sistema.");
                     else {
                         // Minimum weight must parse as Int32; input such as "1.5" passes the key
                         // filter but throws here and its message is shown.
@@ -52,11 +52,11 @@ namespace tr_app_desktop_weight_capture.Views.Windows {
         /// to Int32.Parse.
         /// </summary>
         public bool isFormValid() {
-            bool @isValid = true;
+            bool isValid = true;
             if (vName.Text == "") isValid = false;
             else if (vIP.Text == "") isValid = false;
             else if (iMinWeight.Text == "") isValid = false;
-            return @isValid;
+            return isValid;
         }
 
         private void iMinWeight_PreviewTextInput(object sender, TextCompositionEventArgs e) {

@@ -64,11 +64,11 @@ namespace tr_app_desktop_weight_capture.Views.Windows {
         /// Same rule as in the add form: only non-empty fields are required.
         /// </summary>
         public bool isFormValid() {
-            bool @isValid = true;
+            bool isValid = true;
             if (vName.Text == "") isValid = false;
             else if (vIP.Text == "") isValid = false;
             else if (iMinWeight.Text == "") isValid = false;
-            return @isValid;
+            return isValid;
         }
 
         /// <summary>
