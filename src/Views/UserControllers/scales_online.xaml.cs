@@ -2,15 +2,11 @@ using AP.Data.Transfer.Common;
 using AP.Data.Transfer.Controllers;
 using AP.Data.Transfer.Models;
 using AP.Data.Transfer.Sdk.Services;
-using AP.Data.Transfer.Services;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Reflection.PortableExecutable;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.Intrinsics.X86;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -142,32 +138,23 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
             {
                 socketController = (APSocketController)APCommunicationFactory.GetCommunication(CommunicationType.Socket);
                 socketController.NewSerialPortDataRecieved += SocketController_NewSocketDataRecieved;
-                socketController.OnShowMessage += new
-                APCommunicationSignal.ShowMessage(ShowMessage);
+                socketController.OnShowMessage += ShowMessage;
 
-                socketController.OnOffline += new
-                APCommunicationSignal.Offline(Offline);
+                socketController.OnOffline += Offline;
 
-                socketController.OnOnline += new
-                APCommunicationSignal.Online(Online);
+                socketController.OnOnline += Online;
 
-                socketController.OnRetry += new
-                APCommunicationSignal.Retry(Retry);
+                socketController.OnRetry += Retry;
 
-                socketController.OnDisconnect += new
-                APCommunicationSignal.Disconnect(Disconnect);
+                socketController.OnDisconnect += Disconnect;
 
-                socketController.OnCheckNetwork += new
-                APCommunicationSignal.CheckNetwork(CheckNetwork);
+                socketController.OnCheckNetwork += CheckNetwork;
 
-                socketController.OnSecurityPermission += new
-                APCommunicationSignal.SecurityPermission(SecurityPermission);
+                socketController.OnSecurityPermission += SecurityPermission;
 
-                socketController.OnSocketClosed += new
-                APCommunicationSignal.SocketClosed(SocketClose);
+                socketController.OnSocketClosed += SocketClose;
 
-                socketController.OnScaleStatus += new
-                APCommunicationSignal.ScaleStatus(ScaleStatus);
+                socketController.OnScaleStatus += ScaleStatus;
 
                 socketController.Init();
                 // Accepts incoming scale connections for the life of the process and hands each
