@@ -196,18 +196,18 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
             {
                 foreach (KeyValuePair<string, TRSocketSettings> scale in settingScalesDictionary)
                 {
-                    TRScaleOnLine scale_ = await Report.getInfoTotalByDataBase(scale.Value.name, scale.Value.ip);
+                    TRScaleOnLine storedScale = await Report.getInfoTotalByDataBase(scale.Value.name, scale.Value.ip);
                     // The stored total is parsed back into a float so it can be summed and
                     // reformatted with two decimals and group separators.
-                    weight = float.Parse(scale_.total);
+                    weight = float.Parse(storedScale.total);
                     sumTotal += weight;
                     // Rows are matched by IP; the IP is also the key of settingScalesDictionary,
                     // so each scale updates at most its own row.
                     foreach (TRScaleOnLine row in dgSacales.Items)
                     {
-                        if (row.ip == scale_.ip)
+                        if (row.ip == storedScale.ip)
                         {
-                            row.samples = scale_.samples;
+                            row.samples = storedScale.samples;
                             row.total = weight.ToString("n2");
                         }
                     }
@@ -251,7 +251,7 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
             // A zero reading is stored only when the scale's saveZero setting is on; anything else
             // is stored formatted to two decimals.
             if (fweight == 0)
-                save = saveZero ? true : false;
+                save = saveZero;
 
             if(save)
                 Report.save(key, fweight.ToString("n2"), unit, ip, database);
@@ -303,13 +303,7 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
                 if (MessageBox.Show(Constans.TEXT_ALERT_RESTART, Constans.TEXT_ALERT_REPORT, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
                     foreach (KeyValuePair<string, TRSocketSettings> scale in settingScalesDictionary)
-                    {
-                        TRSocketSettings settingScale;
-
-                        settingScalesDictionary.TryGetValue(scale.Value.ip, out settingScale);
-                        if (settingScale != null)
-                            await Report.createReport(settingScale.name, settingScale.ip);
-                    }
+                        await Report.createReport(scale.Value.name, scale.Value.ip);
 
                     await Report.finalReport();
 
