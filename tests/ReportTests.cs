@@ -7,9 +7,9 @@ using Xunit;
 
 namespace tr_app_desktop_weight_capture.Tests {
     public class ReportTests : WorkingDirectory {
-        // As the view does: the weight formatted "n2", the file named after the IP with its dots as "_".
+        // As the view does: the weight formatted "n2", the file named by Report.database.
         private static void save(int key, float weight, string ip) {
-            Report.save(key, weight.ToString("n2"), "kg", ip, ip.Replace(".", "_") + ".db");
+            Report.save(key, weight.ToString("n2"), "kg", ip, Report.database(ip));
         }
 
         private static async Task<(string samples, float total)> info(string ip) {

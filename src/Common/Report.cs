@@ -76,7 +76,10 @@ namespace tr_app_desktop_weight_capture.Common {
             return Task.CompletedTask;
         }
 
-        private static string database(string ip) {
+        /// <summary>
+        /// The file that holds the scale's readings: its IP with the dots as "_", then ".db".
+        /// </summary>
+        public static string database(string ip) {
             return ip.Replace(".", "_") + ".db";
         }
 

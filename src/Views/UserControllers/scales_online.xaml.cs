@@ -285,7 +285,7 @@ namespace tr_app_desktop_weight_capture.Views.UserControllers
                     
 
                     await RefreshRow(e.Scale.ip, fWeight.ToString("n2") + " "+e.Scale.unit);
-                    await Save(e.Scale.key, fWeight.ToString("n2"), e.Scale.unit, e.Scale.ip, e.Scale.ip.Replace(".", "_") + ".db", settingScale.saveZero);
+                    await Save(e.Scale.key, fWeight.ToString("n2"), e.Scale.unit, e.Scale.ip, Report.database(e.Scale.ip), settingScale.saveZero);
                     // Recomputes every scale's total from storage after each reading, so the
                     // combined total always reflects what was saved rather than what was
                     // displayed.
